@@ -24,6 +24,7 @@ public class start_race : MonoBehaviour
 	public GameObject bgm;
 	void Start ()
 	{
+		StaticForAll.RaceFinished = false;
 		loadbest ();
 		StartCoroutine (start_countdown ());
 	}
