@@ -56,7 +56,7 @@ public static class Game
 					return;
 				if (w.Length > 2)
 					m.LapSlide.value = value;
-				typeof (menu).GetMethod (w[1]).Invoke (m, null);
+				typeof (menu).GetMethod (w[1])?.Invoke (m, null);
 				break;
 			case "press":
 			case "release":
