@@ -21,8 +21,7 @@ public static class Game
 	// The track is a loop of five checkpoints round a circle; a trigger is reached within Reach.
 	const float Dt = 0.02f, AISpeed = 30f, Reach = 2f, Radius = 50f;
 	static readonly float Side = 2 * Radius * MathF.Sin (MathF.PI / 5);
-	static float speed;
-	static float along;
+	static float speed, along;
 	static GameObject player, ai, tracker;
 	static GameObject[] chkps;
 	static readonly List<Collider> bottoms = new List<Collider> ();

@@ -102,17 +102,11 @@ public class JobTests
 	}
 
 	[Fact]
-	public void ClockShowsMinutesSecondsAndTenths ()
+	public void ClockShowsMinutesSecondsAndTenthsPaddedBelowTen ()
 	{
 		Race (1);
 		Assert.Matches ("ClockMin: 00:\nClockSec: 01.\nClockMilli: [3-7][.0-9]*\n", Play ("run 1.2"));
-	}
-
-	[Fact]
-	public void ClockPadsOnlyBelowTen ()
-	{
-		Race (1);
-		Assert.Contains ("ClockSec: 12.\n", Play ("run 12.6"));
+		Assert.Contains ("ClockSec: 12.\n", Play ("run 11.4"));
 		Assert.Matches ("ClockMin: 01:\nClockSec: 0[0-9].\n", Play ("run 49"));
 	}
 
