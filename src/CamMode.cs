@@ -32,8 +32,9 @@ public class CamMode : MonoBehaviour {
 	/// oldcam remembers which camera to switch off once the 0.1 second wait ends.
 	/// </summary>
 	IEnumerator ModeChange(){
+		int old = oldcam;
 		yield return new WaitForSeconds (0.1f);
-		cams [oldcam].SetActive (false);
+		cams [old].SetActive (false);
 		cams [camno].SetActive(true);
 	}
 

@@ -75,6 +75,9 @@ public class CarInfo : MonoBehaviour {
 				wrongwayMessage.SetActive (false);
 
 		}
+		//any other car stops its clock after its last lap
+		else if (CurrentLap == TotalLap+1)
+			this.enabled = false;
 	}
 
     public void PassedChkp()

@@ -16,7 +16,7 @@ public class DisplayTime : MonoBehaviour
         MilliCount = player.GetComponent<CarInfo>().time_milli;
         SecCount = player.GetComponent<CarInfo>().time_sec;
         MinCount = player.GetComponent<CarInfo>().time_min;
-		MilliBox.GetComponent<Text> ().text = "" + MilliCount;
+		MilliBox.GetComponent<Text> ().text = "" + (int)MilliCount;
 
 		if (SecCount <= 9) {
 			SecBox.GetComponent<Text> ().text = "0" + SecCount + ".";

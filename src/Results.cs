@@ -27,8 +27,8 @@ public class Results : MonoBehaviour
         else
         {
             pos.GetComponent<TMPro.TextMeshProUGUI>().text = "You Finished\n    SECOND";
-            r1.GetComponent<TMPro.TextMeshProUGUI>().text = "Others " + minO + ":" + secO + ":" + milliO;
-            r2.GetComponent<TMPro.TextMeshProUGUI>().text = "Ronin - " + minP + ":" + secP + ":" + milliP;
+            r1.GetComponent<TMPro.TextMeshProUGUI>().text = "Ronin - " + minO + ":" + secO + ":" + milliO;
+            r2.GetComponent<TMPro.TextMeshProUGUI>().text = "You - " + minP + ":" + secP + ":" + milliP;
         }
     }
 

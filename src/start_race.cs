@@ -75,7 +75,7 @@ public class start_race : MonoBehaviour
 		bestmilli = PlayerPrefs.GetFloat ("milli_best", 0);
 		bestsec = PlayerPrefs.GetInt ("sec_best", 0);
 		bestmin = PlayerPrefs.GetInt ("min_best", 0);
-		bestmillibox.GetComponent<Text> ().text = "" + bestmilli;
+		bestmillibox.GetComponent<Text> ().text = "" + (int)bestmilli;
 
 		if (bestsec <= 9) {
 			bestsecbox.GetComponent<Text> ().text = "0" + bestsec + ".";

@@ -190,10 +190,14 @@ public class JobTests
 		CarInfo p = Player;
 		Assert.Contains ("Position: You Finished\n    FIRST\nResult1: You - " + Shown (p) + "\nResult2: Ronin --:--:---\n", shown);
 		Race (1);
-		shown = Play ("drive 20", "run 15");
 		CarInfo o = Named ("AICar").GetComponent<CarInfo> ();
+		Play ("drive 20");
+		// The AI car's clock stops at its own finish.
+		RunUntil (() => o.CurrentLap == 2);
+		string first = Shown (o);
+		shown = Play ("run 6");
 		p = Player;
-		Assert.Contains ("SECOND\nResult1: Others " + Shown (o) + "\nResult2: Ronin - " + Shown (p) + "\n", shown);
+		Assert.Contains ("SECOND\nResult1: Ronin - " + first + "\nResult2: You - " + Shown (p) + "\n", shown);
 	}
 
 	[Fact]
