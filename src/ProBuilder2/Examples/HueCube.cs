@@ -23,7 +23,7 @@ namespace ProBuilder2.Examples
 			Color[] c = new Color[splits];
 	
 			for(int i = 0; i < splits; i++)
-				c[i] = HSVtoRGB( (float)i / (float) splits * 360f, 1.0f, 1.0f);
+				c[i] = HSVtoRGB( (float)i / splits * 360f, 1.0f, 1.0f);
 			Color[] cols = pb.colors;
 	
 			// Every vertex index in a group takes that group's colour, so vertices at the same
@@ -42,46 +42,46 @@ namespace ProBuilder2.Examples
 			// Hue becomes a sector number and a fraction through it. For example, h=90 gives i=1
 			// and x=0.5. The default branch takes sector 5.
 			h /= 60f;
-			float f, p, q;
+			float r, g, b;
 			int i = (int)Mathf.Floor(h);
 			float x = h - i;
-			float _1 = v * (1.0f - s);
-			float _2 = v * (1.0f - s * x);
-			float _3 = v * (1.0f - s * (1.0f - x));
+			float p = v * (1.0f - s);
+			float q = v * (1.0f - s * x);
+			float t = v * (1.0f - s * (1.0f - x));
 			switch(i)
 			{		
 				case 0:		
-					f = v;
-					p = _3;
-					q = _1;
+					r = v;
+					g = t;
+					b = p;
 	 				break;		
 				case 1:		
-					f = _2;
-					p = v;
-					q = _1;
+					r = q;
+					g = v;
+					b = p;
 	 				break;		
 				case 2:		
-					f = _1;
-					p = v;
-					q = _3;
+					r = p;
+					g = v;
+					b = t;
 	 				break;		
 				case 3:		
-					f = _1;
-					p = _2;
-					q = v;
+					r = p;
+					g = q;
+					b = v;
 					break;
 				case 4:		
-					f = _3;
-					p = _1;
-					q = v;
+					r = t;
+					g = p;
+					b = v;
 	 				break;		
 				default:	
-					f = v;
-					p = _1;
-					q = _2;
+					r = v;
+					g = p;
+					b = q;
 	 				break;
 			}
-			return new Color(f,p,q,1.0f);
+			return new Color(r,g,b,1.0f);
 		}
 	}
 }
