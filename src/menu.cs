@@ -30,7 +30,7 @@ public class menu : MonoBehaviour
 	{
 		// The cast truncates the slider value, and a car reads LapTarget only in its Start.
 		StaticForAll.LapTarget = (int)LapSlide.value;
-		slideText.GetComponent<Text>().text = string.Empty + LapSlide.value;
+		slideText.GetComponent<Text>().text = "" + LapSlide.value;
 	}
 
 	public void done()
