@@ -24,7 +24,6 @@ public class CarInfo : MonoBehaviour {
     public int time_sec;
     public int time_min;
 	public float time_milli;
-	float distance;
 
     bool Reverse;
 	bool Revchecking;
